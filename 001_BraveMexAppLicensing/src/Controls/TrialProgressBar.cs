@@ -1,0 +1,28 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Talnelia.App.Controls
+{
+    /// <summary>
+    /// This control is needed because we paint the progress bar in a custom color.
+    /// </summary>
+    public class TrialProgressBar : ProgressBar
+    {
+        public TrialProgressBar()
+        {
+            SetStyle(ControlStyles.UserPaint, true);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Rectangle rect = e.ClipRectangle;
+            rect.Width = (int)(rect.Width * ((double)Value / Maximum)) - 4;
+
+            if (ProgressBarRenderer.IsSupported)
+                ProgressBarRenderer.DrawHorizontalBar(e.Graphics, e.ClipRectangle);
+
+            rect.Height = rect.Height - 4;
+            e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(224, 105, 61)), 2, 2, rect.Width, rect.Height);
+        }
+    }
+}

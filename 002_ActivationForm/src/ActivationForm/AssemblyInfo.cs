@@ -1,0 +1,1 @@
+[assembly: System.Reflection.AssemblyVersionAttribute("2.0.0.6297")]

@@ -1,0 +1,8 @@
+namespace Activation {
+    
+    internal class AssemblyInfoAttribute : global::System.Attribute {
+        
+        public AssemblyInfoAttribute(string str) {
+        }
+    }
+}

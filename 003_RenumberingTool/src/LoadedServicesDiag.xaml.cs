@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Autodesk.Revit.DB;
+
+namespace RenumberingTool
+{
+    /// <summary>
+    /// Interaction logic for LoadedServicesDiag.xaml
+    /// </summary>
+    public partial class LoadedServicesDiag : Window
+    {
+        public LoadedServicesDiag(Document doc)
+        {
+            InitializeComponent();
+
+            FilteredElementCollector FabricationServices = new(doc);
+            foreach (FabricationService service in FabricationServices.OfType<FabricationService>())
+            {
+                ItemCollection itemcollection = ServiceList.Items;
+                itemcollection.Add(new ServiceFilter
+                {
+                    Name = service.Name,
+                    ID = service.ServiceId.ToString(),
+                    IsChecked = false
+                });
+            }       
+        }
+
+        public static List<ServiceFilter> ServiceFilter = new List<ServiceFilter>();
+
+        private void SelectAllButton(object sender, RoutedEventArgs e)
+        {
+            foreach (var o in ServiceList.Items)
+            {
+                ((ServiceFilter)o).IsChecked = true;
+            }
+            ServiceList.Items.Refresh();
+        }
+
+        private void DeselectAllButton(object sender, RoutedEventArgs e)
+        {
+            foreach (var o in ServiceList.Items)
+            {
+                ((ServiceFilter)o).IsChecked = false;
+            }
+            ServiceList.Items.Refresh();
+        }
+
+        private void OKButton(object sender, RoutedEventArgs e)
+        {
+            ServiceFilter.Clear();
+            foreach (var o in ServiceList.Items)
+            {
+                ServiceFilter currentfilter = (ServiceFilter)o;
+                ServiceFilter.Add(currentfilter);
+            }
+
+            DialogResult = true;
+            Close();
+        }
+
+        private void CancelButton(object sender, RoutedEventArgs e)
+        {
+            DialogResult = false;
+        }
+    }
+}

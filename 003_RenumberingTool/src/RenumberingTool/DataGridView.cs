@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Windows;
+using RenumberTool;
+
+namespace RenumberingTool
+{
+    public partial class ViewElements : Window
+    {
+        List<XParameterGroup> SelectedElementsList = new List<XParameterGroup>();
+
+        public ViewElements(List<XParameterGroup> selectedElementsList)
+        {
+            SelectedElementsList = selectedElementsList;
+            InitializeComponent();
+            MainDataContext.LoadSelectedElementsDataGrid(ParameterGrid, SelectedElementsList);
+        }
+
+        public static List<ParameterFilter> IgnoreList = new List<ParameterFilter>();
+
+        void CancelButton(object sender, RoutedEventArgs e)
+        {
+            DialogResult = false;
+        }
+
+        void OKButton(object sender, RoutedEventArgs e)
+        {
+        }
+
+        void WindowLoaded(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+#pragma warning disable
+namespace AssemblyLoading
+{
+    sealed class FabricationPartHolder022
+    {
+        internal static System.Collections.Generic.List<Autodesk.Revit.DB.FabricationPart> FabricationParts;
+    }
+    sealed class CallbackHolder055
+    {
+        internal static System.Windows.PropertyChangedCallback ChangeCallback;
+    }
+}
