@@ -243,7 +243,7 @@ namespace Talnelia.App.Controls
                 }
 
                 // get response from the web api service
-                HttpResponseMessage response = Core.Client.GetAsync(apiCall).Result;
+                HttpResponseMessage response = Core.Client.GetAsync(apiCall).GetAwaiter().GetResult();
 
                 // examine the response of the web api server
                 if (response.IsSuccessStatusCode)
@@ -297,7 +297,7 @@ namespace Talnelia.App.Controls
 
                 // Call Web Api
                 string apiCall = string.Format(LicenseCore.ApiCalls.CheckLicense, LicenseKey);
-                HttpResponseMessage response = Core.Client.GetAsync(apiCall).Result;
+                HttpResponseMessage response = Core.Client.GetAsync(apiCall).GetAwaiter().GetResult();
 
                 if (response.IsSuccessStatusCode == true)
                 {
@@ -372,7 +372,7 @@ namespace Talnelia.App.Controls
                 string content = Core.SerializeToJson(machineActivationData);
 
                 HttpResponseMessage response = Core.Client.PostAsync(LicenseCore.ApiCalls.RegisterMachine,
-                                               new StringContent(content, Encoding.Unicode, "application/json")).Result;
+                                               new StringContent(content, Encoding.Unicode, "application/json")).GetAwaiter().GetResult();
 
                 if (response.IsSuccessStatusCode)
                 {
