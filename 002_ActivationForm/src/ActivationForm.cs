@@ -1,5 +1,5 @@
 namespace Activation {
-    using Talnelia.Licensing.Controls;
+    using Talnelia.App.Controls;
     using Talnelia.MachineActivation.Properties;
     using System.ComponentModel;
     using System.Drawing;
@@ -9,9 +9,9 @@ namespace Activation {
         
         private System.ComponentModel.IContainer components;
         
-        private Talnelia.Licensing.Controls.TalneliaBanner banner;
+        private Talnelia.App.Controls.TalneliaBanner banner;
         
-        private Talnelia.Licensing.Controls.TalneliaLicensingActivationCtrl activationControl;
+        private Talnelia.App.Controls.TalneliaLicensingActivationCtrl activationControl;
         
         public ActivationForm() {
             this.InitializeComponent();
@@ -33,8 +33,8 @@ namespace Activation {
         }
         
         private void InitializeComponent() {
-            this.banner = new Talnelia.Licensing.Controls.TalneliaBanner();
-            this.activationControl = new Talnelia.Licensing.Controls.TalneliaLicensingActivationCtrl();
+            this.banner = new Talnelia.App.Controls.TalneliaBanner();
+            this.activationControl = new Talnelia.App.Controls.TalneliaLicensingActivationCtrl();
             this.SuspendLayout();
             //
             // banner

@@ -160,7 +160,7 @@ namespace Activation {
                             string simpleName = GetSimpleName(requestedName);
                             string assemblyPath = WriteTempFile(assemblyBytes, resourceName, simpleName, StringPool.ReadString(641));
                             if ((symbolBytes != null)) {
-                                WriteTempFile(assemblyBytes, resourceName, simpleName, StringPool.ReadString(650));
+                                WriteTempFile(symbolBytes, resourceName, simpleName, StringPool.ReadString(650));
                             }
                             assembly = global::System.Reflection.Assembly.LoadFile(assemblyPath);
                         }

@@ -1,0 +1,9 @@
+namespace Activation {
+    
+    internal class RuntimeInitializer {
+        
+        internal static void Initialize() {
+            AssemblyUnpacker.LoadEmbeddedAssemblies();
+        }
+    }
+}
