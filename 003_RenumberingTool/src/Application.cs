@@ -1,5 +1,5 @@
-using Talnelia.Licensing;
-using Talnelia.Licensing.Classes;
+using Talnelia.App.Licensing;
+using Talnelia.App.Licensing.Classes;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -63,7 +63,7 @@ namespace RenumberingTool
             RibbonPanel ribbonPanel = _cachedUiCtrApp.CreateRibbonPanel("Isolation Tool");
             ribbonPanel.Name = "Renumbering Tool";
             ribbonPanel.Title = "Renumbering Tool";
-            PushButtonData unitRibbonButtonData = new PushButtonData("Renumbering Tool", "Renumbering Tool", Assembly.GetExecutingAssembly().Location, "RenumberingTool.RenumberTool");
+            PushButtonData unitRibbonButtonData = new PushButtonData("Renumbering Tool", "Renumbering Tool", Assembly.GetExecutingAssembly().Location, "RenumberingTool.RenumberCMD");
             PushButton sampleUnitRibbonButton = ribbonPanel.AddItem(unitRibbonButtonData) as PushButton;
             sampleUnitRibbonButton.ToolTip = "By Using the Tool the User May Renumber The Selected Family Element in The Active View";
             sampleUnitRibbonButton.LargeImage = this.GetImgResource("pack://application:,,,/RenumberingTool;component/Resources/RenumberingTool_32x32.png");
@@ -78,7 +78,7 @@ namespace RenumberingTool
         }
         private ImageSource GetImgResource(string imgNa)
         {
-            return BitmapDecoder.Create(this.GetType().Assembly.GetManifestResourceStream(imgNa), BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad).Frames[0];
+            return new BitmapImage(new Uri(imgNa));
         }
         public void ShowForm(UIApplication uiapp, Document doc, List<FabricationPart> selectedElements = null)
         {

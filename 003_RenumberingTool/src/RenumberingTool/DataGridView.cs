@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
-using RenumberTool;
+using static RenumberingTool.RenumberTool;
 
 namespace RenumberingTool
 {
@@ -19,11 +19,12 @@ namespace RenumberingTool
 
         void CancelButton(object sender, RoutedEventArgs e)
         {
-            DialogResult = false;
+            Close();
         }
 
         void OKButton(object sender, RoutedEventArgs e)
         {
+            Close();
         }
 
         void WindowLoaded(object sender, RoutedEventArgs e)

@@ -1,9 +1,4 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.DB.Mechanical;
-using Autodesk.Revit.DB.Plumbing;
-using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI.Selection;
 
 namespace RenumberingTool
@@ -64,7 +59,7 @@ namespace RenumberingTool
             return fabp.IsStraight();
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -89,7 +84,7 @@ namespace RenumberingTool
             return fabp.IsFitting() == true;
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -114,7 +109,7 @@ namespace RenumberingTool
             return fabp.IsTapOrBend();
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -159,7 +154,7 @@ namespace RenumberingTool
             return fabp.IsStraight();
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -184,7 +179,7 @@ namespace RenumberingTool
             return fabp.IsFitting() == true;
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -209,7 +204,7 @@ namespace RenumberingTool
             return fabp.IsTapOrBend();
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -254,7 +249,7 @@ namespace RenumberingTool
             return fabp.IsStraight();
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -279,7 +274,7 @@ namespace RenumberingTool
             return fabp.IsFitting() == true;
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {
@@ -304,7 +299,7 @@ namespace RenumberingTool
             return fabp.IsTapOrBend();
           }
         }
-        return true;
+        return false;
       }
       public bool AllowReference(Reference r, XYZ p)
       {

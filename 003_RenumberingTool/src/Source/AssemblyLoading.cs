@@ -9,4 +9,12 @@ namespace AssemblyLoading
     {
         internal static System.Windows.PropertyChangedCallback ChangeCallback;
     }
+    sealed class RenumberToolHolder
+    {
+        internal static RenumberingTool.RenumberTool Tool;
+    }
+    sealed class InputElementHolder
+    {
+        internal static System.Windows.IInputElement Element;
+    }
 }

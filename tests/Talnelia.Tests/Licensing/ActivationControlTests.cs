@@ -15,7 +15,7 @@ namespace Talnelia.Tests.Licensing
             var form = new Form();
             form.Controls.Add(control);
             form.Show(); // loading connects
-            Application.DoEvents();
+            System.Windows.Forms.Application.DoEvents();
             return control;
         }
 

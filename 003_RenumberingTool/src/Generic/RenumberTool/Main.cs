@@ -314,7 +314,7 @@ namespace RenumberingTool
         {
 
             _columns.Clear();
-            if (RenumberFilterWindow.IgnoreList.Count > 11)
+            if (RenumberFilterWindow.IgnoreList.Count >= 11)
             {
                 foreach (var item in RenumberFilterWindow.IgnoreList)
                 {
@@ -522,6 +522,11 @@ namespace RenumberingTool
             }
         }
 
+        private void SelectObjectsOrder_Loaded(object sender, RoutedEventArgs e)
+        {
+            selectObjectsOrderCheckBox.IsEnabled = (bool)sameNCheckBox.IsChecked;
+        }
+
         #endregion
 
         #region Combo_Events
@@ -547,6 +552,12 @@ namespace RenumberingTool
         #endregion
 
         #region Happens_During_Combo_Events
+
+        private void UpdateParamValues()
+        {
+            parameterValueTextBox.Text = string.Empty;
+            ShowStoredParameterValue();
+        }
 
         private void ShowStoredParameterValue()
         {
@@ -695,6 +706,31 @@ namespace RenumberingTool
             RExternalEvent.Savetonoteschk = (bool)saveToNotesCheckBox.IsChecked;
             RExternalEvent.Savetomarkchk = (bool)saveToMarkCheckBox.IsChecked;
             RExternalEvent.selem = _selectedElements;
+            _exEvent.Raise();
+        }
+
+        #endregion
+
+        #region StartClicked
+
+        private void Start_Button(object sender, RoutedEventArgs e)
+        {
+            var sameN = (bool)sameNCheckBox.IsChecked;
+            var inOrder = sameN && (bool)selectObjectsOrderCheckBox.IsChecked;
+
+            RExternalEvent.ClearParam = false;
+            RExternalEvent.StartNumberTex = parameterValueTextBox.Text;
+            RExternalEvent.Savetonumberchk = (bool)saveToNumberCheckBox.IsChecked;
+            RExternalEvent.Savetonoteschk = (bool)saveToNotesCheckBox.IsChecked;
+            RExternalEvent.Savetomarkchk = (bool)saveToMarkCheckBox.IsChecked;
+            RExternalEvent.TagItemChk = (bool)optionCheckBox.IsChecked;
+            RExternalEvent.SelectObjectsOrder = inOrder;
+            RExternalEvent.Pickorderint = _selectedFabPartIds;
+            RExternalEvent.Samefilter = sameN && !inOrder
+                ? UnderLyingDataType(_selectedElements).Select(g => new Tuple<Element, string>(g.Element, g.ID)).ToList()
+                : null;
+            RExternalEvent.SelectedDropBoxFilter = (filterComboBox.SelectedItem as ParameterFilter).ID;
+            RExternalEvent.selem = sameN ? null : _selectedElements;
             _exEvent.Raise();
         }
 

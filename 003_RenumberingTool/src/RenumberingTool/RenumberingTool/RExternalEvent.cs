@@ -329,7 +329,7 @@ namespace RenumberingTool
             {
                 foreach (SchemaFilternum si in pollist)
                 {
-                    if (si.Name == val)
+                    if (si.Name != val)
                     {
                         Entity entold = el.GetEntity(schema);
                         Field f = schema.GetField("StartNumArrays");
@@ -351,7 +351,7 @@ namespace RenumberingTool
 
             foreach (var item in pollist)
             {
-                if (item.Name == val)
+                if (item.Name != val)
                 {
                     SchemaDic12.Add(item.Name, item.Value);
                 }
