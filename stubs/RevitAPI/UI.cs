@@ -29,8 +29,6 @@ namespace Autodesk.Revit.ApplicationServices
     public class ControlledApplication
     {
         public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing;
-        /// <summary>Host side: raises FailuresProcessing.</summary>
-        public void ProcessFailures(FailuresAccessor accessor) => FailuresProcessing?.Invoke(this, new FailuresProcessingEventArgs(accessor));
     }
 }
 
@@ -140,26 +138,14 @@ namespace Autodesk.Revit.UI
     public class UIControlledApplication
     {
         public ApplicationServices.ControlledApplication ControlledApplication { get; } = new ApplicationServices.ControlledApplication();
-        public List<RibbonPanel> Panels { get; } = new List<RibbonPanel>();
-        public RibbonPanel CreateRibbonPanel(string panelName)
-        {
-            var panel = new RibbonPanel { Name = panelName, Title = panelName };
-            Panels.Add(panel);
-            return panel;
-        }
+        public RibbonPanel CreateRibbonPanel(string panelName) => new RibbonPanel { Name = panelName, Title = panelName };
     }
 
     public class RibbonPanel
     {
         public string Name { get; set; }
         public string Title { get; set; }
-        public List<RibbonItem> Items { get; } = new List<RibbonItem>();
-        public RibbonItem AddItem(PushButtonData data)
-        {
-            var button = new PushButton(data);
-            Items.Add(button);
-            return button;
-        }
+        public RibbonItem AddItem(PushButtonData data) => new PushButton();
         public void AddSeparator() { }
     }
 
@@ -179,8 +165,6 @@ namespace Autodesk.Revit.UI
 
     public class PushButton : RibbonItem
     {
-        internal PushButton(PushButtonData data) { Data = data; }
-        public PushButtonData Data { get; }
         public string ToolTip { get; set; }
         public ImageSource LargeImage { get; set; }
         public ImageSource Image { get; set; }
