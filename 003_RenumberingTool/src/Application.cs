@@ -141,7 +141,7 @@ namespace RenumberingTool
             FailuresAccessor failuresAccessor = e.GetFailuresAccessor();
             foreach (FailureMessageAccessor item in failuresAccessor.GetFailureMessages())
             {
-                if (item.GetFailureDefinitionId().Guid.ToString().EndsWith("TryAgain"))
+                if (item.GetDescriptionText().EndsWith("TryAgain"))
                 {
                     failuresAccessor.ResolveFailure(item);
                 }

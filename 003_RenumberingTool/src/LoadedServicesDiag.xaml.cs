@@ -15,8 +15,8 @@ namespace RenumberingTool
         {
             InitializeComponent();
 
-            FilteredElementCollector FabricationServices = new(doc);
-            foreach (FabricationService service in FabricationServices.OfType<FabricationService>())
+            FabricationConfiguration FabricationServices = FabricationConfiguration.GetFabricationConfiguration(doc);
+            foreach (FabricationService service in FabricationServices.GetAllLoadedServices())
             {
                 ItemCollection itemcollection = ServiceList.Items;
                 itemcollection.Add(new ServiceFilter

@@ -1,7 +1,7 @@
 // A plain stand-in for Revit's API (Autodesk Revit, a CAD host that is not rebuilt here): only the
 // Autodesk.Revit.DB types and members the RenumberingTool add-in calls, written from those calls, with
-// in-memory behaviour: a document holding elements and their parameters, transactions that start and
-// commit, and collectors that filter the document's elements.
+// in-memory behaviour: a document holding elements and their parameters and its fabrication services,
+// transactions that start and commit, and collectors that filter the document's elements.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,9 +74,19 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element { }
     public class IndependentTag : Element { public Element Tagged { get; set; } }
 
-    public class FabricationService : Element
+    /// <summary>A service of the fabrication configuration; not an element of the document.</summary>
+    public class FabricationService
     {
+        public string Name { get; set; }
         public int ServiceId { get; set; }
+    }
+
+    public class FabricationConfiguration
+    {
+        /// <summary>Host side: the services loaded into the document's configuration.</summary>
+        public List<FabricationService> Services { get; } = new List<FabricationService>();
+        public static FabricationConfiguration GetFabricationConfiguration(Document doc) => doc.FabricationConfiguration;
+        public IList<FabricationService> GetAllLoadedServices() => Services.ToList();
     }
 
     public class FabricationPart : Element
@@ -137,6 +147,8 @@ namespace Autodesk.Revit.DB
         public List<Element> Elements { get; } = new List<Element>();
         public View ActiveView { get; set; }
         public DocumentCreation Create { get; }
+        /// <summary>Host side: the document's fabrication configuration.</summary>
+        public FabricationConfiguration FabricationConfiguration { get; } = new FabricationConfiguration();
         /// <summary>Host side: puts an element in the document under the next id.</summary>
         public T Add<T>(T element) where T : Element
         {
@@ -232,12 +244,10 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class FailureDefinitionId { public Guid Guid { get; set; } }
-
     public class FailureMessageAccessor
     {
-        public FailureDefinitionId DefinitionId { get; set; } = new FailureDefinitionId();
-        public FailureDefinitionId GetFailureDefinitionId() => DefinitionId;
+        public string Description { get; set; }
+        public string GetDescriptionText() => Description;
     }
 
     public class FailuresAccessor

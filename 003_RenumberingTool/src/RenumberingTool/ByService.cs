@@ -12,7 +12,7 @@ namespace RenumberingTool
 
             if (e.Category != null)
             {
-                return e.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString().Equals(serviceLetter);
+                return e.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString()?.Equals(serviceLetter) == true;
             }
             else
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -234,7 +235,7 @@ namespace AssemblyLoading
 					}
 				}
 			}
-			return source;
+			return source.Distinct().ToList();
 		}
 		public static IList<FabricationPart> SelectFabricationPartsByValue(Document doc, string FilterValue, string strMessage = "Please Select Element(s)")
 		{

@@ -42,6 +42,8 @@ namespace Talnelia.Tests.Renumbering
         [Fact]
         public void By_service_picks_the_parts_marked_with_the_service()
         {
+            _m.Part("unmarked", Model.Pipework, "Straight", null, "Pipe Run");
+            _m.Doc.Add(new FabricationPart { Name = "no mark parameter", Category = Model.Pipework });
             QueueAll();
             var picked = FabricationPartPicker.SelectByService(_m.Selection, "A").Select(_m.Get);
             Assert.Equal(new[] { "duct straight", "no category", "pipe straight", "pipe tap" }, _m.Names(picked));

@@ -351,138 +351,144 @@ namespace RenumberingTool
             admDialog.Show();
             var elemList = new List<XParameterGroup>();
 
-            if (parameterValueTextBox.Text.Count() > 0)
+            try
             {
-                Parallel.ForEach(selEles, selEle =>
+                if (parameterValueTextBox.Text.Count() > 0)
                 {
-                    #region setup
-                    var elemMarkAndSequence = new List<Tuple<string, Parameter, bool>>();
-                    var elemTypeId = selEle.GetTypeId();
-                    var elemType = _doc.GetElement(elemTypeId) as ElementType;
-                    Parameter markNmbrEleType = null;
-                    Parameter seqNmbrEleType = null;
-                    var listBip = new List<BuiltInParameter>();
-                    var typeListBip = new List<BuiltInParameter>();
-                    #endregion
-
-                    #region getParamsFromElementAndElementType
-
-                    foreach (BuiltInParameter oBip in Enum.GetValues(typeof(BuiltInParameter)))
+                    Parallel.ForEach(selEles, selEle =>
                     {
-                        var paramE = selEle.get_Parameter(oBip);
-                        var paramElemT = elemType?.get_Parameter(oBip);
+                        #region setup
+                        var elemMarkAndSequence = new List<Tuple<string, Parameter, bool>>();
+                        var elemTypeId = selEle.GetTypeId();
+                        var elemType = _doc.GetElement(elemTypeId) as ElementType;
+                        Parameter markNmbrEleType = null;
+                        Parameter seqNmbrEleType = null;
+                        var listBip = new List<BuiltInParameter>();
+                        var typeListBip = new List<BuiltInParameter>();
+                        #endregion
 
-                        if (paramE != null)
+                        #region getParamsFromElementAndElementType
+
+                        foreach (BuiltInParameter oBip in Enum.GetValues(typeof(BuiltInParameter)))
                         {
-                            listBip.Add(oBip);
-                        }
+                            var paramE = selEle.get_Parameter(oBip);
+                            var paramElemT = elemType?.get_Parameter(oBip);
 
-                        if (paramElemT != null)
-                        {
-                            typeListBip.Add(oBip);
-                        }
-                    }
-                    #endregion
-
-                    #region SetEleTypeMarkAndSeqNumber
-
-                    foreach (var oBip in typeListBip.AsParallel())
-                    {
-                        var paramElemT = elemType.get_Parameter(oBip);
-
-                        if (oBip.ToString() == PublicValues.ThisVersionFeatures.APMarkIDsName)
-                        {
-                            markNmbrEleType = paramElemT;
-                            elemMarkAndSequence.Add(
-                                new Tuple<string, Parameter, bool>(oBip.ToString(), paramElemT, true));
-                        }
-
-                        if (oBip.ToString() == PublicValues.ThisVersionFeatures.APSeqencesIDs)
-                        {
-                            seqNmbrEleType = paramElemT;
-                            elemMarkAndSequence.Add(
-                                new Tuple<string, Parameter, bool>(oBip.ToString(), paramElemT, true));
-                        }
-                    }
-
-                    #endregion
-
-                    #region FilterUnwanted
-
-                    if (markNmbrEleType != null && seqNmbrEleType != null)
-                    {
-                        foreach (var oPa in selectedParams.AsParallel())
-                        {
-                            if (!oPa.IsChecked)
+                            if (paramE != null)
                             {
-                                foreach (BuiltInParameter bip in listBip)
-                                {
-                                    var parameterOfSelE = selEle.get_Parameter(bip);
+                                listBip.Add(oBip);
+                            }
 
-                                    if (oPa.ID == PublicValues.ThisVersionFeatures.iElevenID) {
-                                        if (selEle.Category.Name == "Insulation")
-                                        {
-                                            if (selEle.HasInsulation) {
-                                                if (selEle.ConnectorManager.Connectors.Size > 0)
-                                                {
-                                                    if (selEle.ConnectorManager.Lookup(0).Shape == ConnectorProfileType.Round)
+                            if (paramElemT != null)
+                            {
+                                typeListBip.Add(oBip);
+                            }
+                        }
+                        #endregion
+
+                        #region SetEleTypeMarkAndSeqNumber
+
+                        foreach (var oBip in typeListBip.AsParallel())
+                        {
+                            var paramElemT = elemType.get_Parameter(oBip);
+
+                            if (oBip.ToString() == PublicValues.ThisVersionFeatures.APMarkIDsName)
+                            {
+                                markNmbrEleType = paramElemT;
+                                elemMarkAndSequence.Add(
+                                    new Tuple<string, Parameter, bool>(oBip.ToString(), paramElemT, true));
+                            }
+
+                            if (oBip.ToString() == PublicValues.ThisVersionFeatures.APSeqencesIDs)
+                            {
+                                seqNmbrEleType = paramElemT;
+                                elemMarkAndSequence.Add(
+                                    new Tuple<string, Parameter, bool>(oBip.ToString(), paramElemT, true));
+                            }
+                        }
+
+                        #endregion
+
+                        #region FilterUnwanted
+
+                        if (markNmbrEleType != null && seqNmbrEleType != null)
+                        {
+                            foreach (var oPa in selectedParams.AsParallel())
+                            {
+                                if (!oPa.IsChecked)
+                                {
+                                    foreach (BuiltInParameter bip in listBip)
+                                    {
+                                        var parameterOfSelE = selEle.get_Parameter(bip);
+
+                                        if (oPa.ID == PublicValues.ThisVersionFeatures.iElevenID) {
+                                            if (selEle.Category.Name == "Insulation")
+                                            {
+                                                if (selEle.HasInsulation) {
+                                                    if (selEle.ConnectorManager.Connectors.Size > 0)
                                                     {
-                                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(oPa.ID, null, true));
+                                                        if (selEle.ConnectorManager.Lookup(0).Shape == ConnectorProfileType.Round)
+                                                        {
+                                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(oPa.ID, null, true));
+                                                        }
                                                     }
                                                 }
                                             }
                                         }
-                                    }
 
-                                    if (bip.ToString() == oPa.ID)
-                                    {
-                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(oPa.Name, parameterOfSelE, oPa.IsChecked));
-                                    }
+                                        if (bip.ToString() == oPa.ID)
+                                        {
+                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(oPa.Name, parameterOfSelE, oPa.IsChecked));
+                                        }
 
-                                    if (bip.ToString() == PublicValues.ThisVersionFeatures.APClassificationName) {
-                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APClassificationName, parameterOfSelE, oPa.IsChecked));
-                                    }
+                                        if (bip.ToString() == PublicValues.ThisVersionFeatures.APClassificationName) {
+                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APClassificationName, parameterOfSelE, oPa.IsChecked));
+                                        }
 
-                                    if (bip.ToString() == PublicValues.ThisVersionFeatures.APFamilyName) {
-                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APFamilyName, parameterOfSelE, oPa.IsChecked));
-                                    }
+                                        if (bip.ToString() == PublicValues.ThisVersionFeatures.APFamilyName) {
+                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APFamilyName, parameterOfSelE, oPa.IsChecked));
+                                        }
 
-                                    if (bip.ToString() == PublicValues.ThisVersionFeatures.APPartTypeName) {
-                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APPartTypeName, parameterOfSelE, oPa.IsChecked));
-                                    }
+                                        if (bip.ToString() == PublicValues.ThisVersionFeatures.APPartTypeName) {
+                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APPartTypeName, parameterOfSelE, oPa.IsChecked));
+                                        }
 
-                                    if (bip.ToString() == PublicValues.ThisVersionFeatures.APSerialName) {
-                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APSerialName, parameterOfSelE, oPa.IsChecked));
-                                    }
+                                        if (bip.ToString() == PublicValues.ThisVersionFeatures.APSerialName) {
+                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APSerialName, parameterOfSelE, oPa.IsChecked));
+                                        }
 
-                                    if (bip.ToString() == PublicValues.ThisVersionFeatures.APOtherName) {
-                                        elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APOtherName, parameterOfSelE, oPa.IsChecked));
+                                        if (bip.ToString() == PublicValues.ThisVersionFeatures.APOtherName) {
+                                            elemMarkAndSequence.Add(new Tuple<string, Parameter, bool>(PublicValues.ThisVersionFeatures.APOtherName, parameterOfSelE, oPa.IsChecked));
+                                        }
                                     }
                                 }
                             }
                         }
-                    }
-                    #endregion
+                        #endregion
 
-                    lock (elemList)
-                    {
-                        elemList.Add(new XParameterGroup
-                        { Element = selEle, KeytoCompare = elemMarkAndSequence, ID = string.Concat(markNmbrEleType?.AsString(), seqNmbrEleType?.AsString()) });
-                    }
-
-                    Interlocked.Increment(ref numberThreadsCompleted);
-
-                    if (Dispatcher.CheckAccess())
-                    {
-                        Dispatcher.Invoke(DispatcherPriority.Render, new ThreadStart(() =>
+                        lock (elemList)
                         {
-                            var progressPercent = (numberThreadsCompleted * 100) / numberThreads;
-                            admDialog.UpdateProgressBar(progressPercent);
-                        }));
-                    }
-                });
+                            elemList.Add(new XParameterGroup
+                            { Element = selEle, KeytoCompare = elemMarkAndSequence.GroupBy(k => k.Item1).Select(k => k.First()).ToList(), ID = string.Concat(markNmbrEleType?.AsString(), seqNmbrEleType?.AsString()) });
+                        }
 
-                admDialog.UpdateProgressBar(100);
+                        Interlocked.Increment(ref numberThreadsCompleted);
+
+                        if (Dispatcher.CheckAccess())
+                        {
+                            Dispatcher.Invoke(DispatcherPriority.Render, new ThreadStart(() =>
+                            {
+                                var progressPercent = (numberThreadsCompleted * 100) / numberThreads;
+                                admDialog.UpdateProgressBar(progressPercent);
+                            }));
+                        }
+                    });
+
+                    admDialog.UpdateProgressBar(100);
+                }
+            }
+            finally
+            {
                 admDialog.Close();
             }
 
@@ -697,6 +703,7 @@ namespace RenumberingTool
                     if (chkBox != true)
                     {
                         WinForm.MessageBox.Show(PublicValues.ThisVersionFeatures.MessageClear);
+                        return;
                     }
                 }
             }

@@ -137,7 +137,7 @@ namespace RenumberingTool
                                                 XYZ location = min + 0.5 * (max - min);
                                                 var xm = doc.Create.NewTag(doc.ActiveView, E1, 0 != 0, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                             }
-                                            Boolean bn = pickorderint.Contains(E1.Id);
+                                            Boolean bn = pickorderint.Remove(E1.Id);
                                         }
                                     }
                                     TransactionStatus act = tm.Commit();
@@ -187,7 +187,7 @@ namespace RenumberingTool
                             }
                             if (Samefilter != null)
                             {
-                                var rr = Samefilter.GroupBy(fPart => fPart.Item2).AsParallel();       //Group as per the service present in the family part
+                                var rr = Samefilter.GroupBy(fPart => fPart.Item2).AsParallel().AsOrdered();       //Group as per the service present in the family part
                                 foreach (var elemit in rr)
                                 {
                                     String Incrtexs11;      //incremented string
@@ -232,15 +232,15 @@ namespace RenumberingTool
                                 TransactionStatus cod1 = tg.Commit();
                                 FinishedEventHander.RaiseEvent(this, new FinishedEventArg());
                             }
-                            catch (Exception)
-                            { }
+                            catch (Exception ex)
+                            { TaskDialog.Show("Error", ex.Message); }
                         }
                     }
                 }
                 ClearParam = Convert.ToInt32("0") > 0;     //set  a clear paamter to zero 
             }
-            catch (Exception)     //catch all exception
-            { }
+            catch (Exception ex)     //catch all exception
+            { TaskDialog.Show("Error", ex.Message); }
         }
         #endregion
         public string GetName()
@@ -373,6 +373,7 @@ namespace RenumberingTool
 
         void Fill()
         {
+            pollist.Clear();
             pollist.Add(new SchemaFilternum { Name = "ash20151510161133u1275", Value = "" });
             pollist.Add(new SchemaFilternum { Name = "gr2015721210210878", Value = "" });
             pollist.Add(new SchemaFilternum { Name = "coo2015918123120667", Value = "" });
