@@ -105,6 +105,7 @@ namespace Activation {
                 System.Reflection.Assembly assembly = null;
                 string requestedName = args.Name;
                 string resourceName = string.Empty;
+                string knownAssemblyName = string.Empty;
                 foreach (string knownName in assemblyResources.Keys) {
                     if (AssemblyNamesMatch(requestedName, knownName)) {
                         assembly = (loadedAssemblies[knownName] as System.Reflection.Assembly);
@@ -112,6 +113,7 @@ namespace Activation {
                             return assembly;
                         }
                         resourceName = (assemblyResources[knownName] as string);
+                        knownAssemblyName = knownName;
                         break;
                     }
                 }
@@ -124,6 +126,7 @@ namespace Activation {
                     if ((candidateName == resourceName)) {
                         Stream stream = executingAssembly.GetManifestResourceStream(candidateName);
                         byte[] assemblyBytes = ResourceDecoder.Decode(97, stream);
+                        stream.Close();
                         byte[] symbolBytes = null;
                         try {
                             resourceName = (resourceName + StringPool.ReadString(638));
@@ -131,6 +134,7 @@ namespace Activation {
                                 if ((symbolResourceName == resourceName)) {
                                     Stream symbolStream = executingAssembly.GetManifestResourceStream(symbolResourceName);
                                     symbolBytes = ResourceDecoder.Decode(97, symbolStream);
+                                    symbolStream.Close();
                                 }
                             }
                         }
@@ -164,7 +168,7 @@ namespace Activation {
                             }
                             assembly = global::System.Reflection.Assembly.LoadFile(assemblyPath);
                         }
-                        loadedAssemblies[requestedName] = assembly;
+                        loadedAssemblies[knownAssemblyName] = assembly;
                         return assembly;
                     }
                 }
