@@ -36,6 +36,7 @@ namespace Talnelia.App.Controls
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             panelGradient.Size = Size;
         }
 
