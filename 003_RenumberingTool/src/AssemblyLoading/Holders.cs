@@ -1,11 +1,11 @@
 #pragma warning disable
 namespace AssemblyLoading
 {
-    sealed class FabricationPartHolder022
+    sealed class FabricationPartHolder
     {
         internal static System.Collections.Generic.List<Autodesk.Revit.DB.FabricationPart> FabricationParts;
     }
-    sealed class CallbackHolder055
+    sealed class CallbackHolder
     {
         internal static System.Windows.PropertyChangedCallback ChangeCallback;
     }
