@@ -30,7 +30,7 @@ namespace RenumberingTool
         public static Boolean Savetonoteschk { get; set; }
         public static Boolean Savetomarkchk { get; set; }
         public static bool TagItemChk { get; set; }
-        public static bool ClearParam = Convert.ToInt32("0") > 0;
+        public static bool ClearParam = false;
         public static bool SelectObjectsOrder { get; set; }
         public static List<Tuple<Element, string>> Samefilter { get; set; }
         public static List<ElementId> Pickorderint { get; set; }
@@ -51,7 +51,7 @@ namespace RenumberingTool
                 return;
             var doc = uidoc.Document;
             String startnostring = StartNumberTex;            //Start Number stored in a variable startnostring                                                                                                                              
-            int incb = Convert.ToInt32("0");  //increment variable
+            int incb = 0;  //increment variable
 
             try           //try block catch all the exception present in the code
             {
@@ -59,7 +59,7 @@ namespace RenumberingTool
                 {
                     int incmes1;
 
-                    incmes1 = Convert.ToInt32("0");
+                    incmes1 = 0;
                     using (Transaction tm = new Transaction(doc))   //Transaction are used to store the task of similar type  
                     {
                         TransactionStatus code = tm.Start("Parameters Cleared");
@@ -68,18 +68,18 @@ namespace RenumberingTool
                             if (Savetonumberchk == true)
                             {
                                 elemit.LookupParameter("Start Number").Set(String.Empty);
-                                incmes1 = incmes1 + Convert.ToInt32("1");
+                                incmes1 = incmes1 + 1;
                             }
 
                             if (Savetonoteschk == true)
                             {
                                 elemit.LookupParameter("Product Identifier").Set(String.Empty);
-                                incmes1 = incmes1 + Convert.ToInt32("1");
+                                incmes1 = incmes1 + 1;
                             }
                             if (Savetomarkchk == true)
                             {
                                 var rr = elemit.LookupParameter("Mark").Set(String.Empty);
-                                incmes1 = incmes1 + Convert.ToInt32("1");
+                                incmes1 = incmes1 + 1;
                             }
                         }
                         TransactionStatus st1 = tm.Commit();
@@ -99,7 +99,7 @@ namespace RenumberingTool
                             if (SelectObjectsOrder)
                             {
                                 List<ElementId> pickorderint = Pickorderint.ToList();
-                                int incrementororder = Convert.ToInt32("0");
+                                int incrementororder = 0;
                                 while (incrementororder < Pickorderint.Count)
                                 {
                                     TransactionStatus cod = tm.Start("code");
@@ -114,7 +114,7 @@ namespace RenumberingTool
 
                                     if (h != null)
                                     {
-                                        if (Pickorderint.Count > Convert.ToInt32("0"))        //if selection is more than 0 
+                                        if (Pickorderint.Count > 0)        //if selection is more than 0 
                                         {
                                             String incrtexor = Incr(startnostring, incrementororder);
                                             if (Savetonumberchk == true)
@@ -135,14 +135,14 @@ namespace RenumberingTool
                                                 XYZ min = boundingBox.Min;
                                                 XYZ max = boundingBox.Max;
                                                 XYZ location = min + 0.5 * (max - min);
-                                                var xm = doc.Create.NewTag(doc.ActiveView, E1, 0 != 0, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                                var xm = doc.Create.NewTag(doc.ActiveView, E1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                             }
                                             Boolean bn = pickorderint.Remove(E1.Id);
                                         }
                                     }
                                     TransactionStatus act = tm.Commit();
-                                    incb = incb + Convert.ToInt32("1");
-                                    incrementororder = incrementororder + Convert.ToInt32("1");
+                                    incb = incb + 1;
+                                    incrementororder = incrementororder + 1;
                                 }
                             }
 
@@ -177,9 +177,9 @@ namespace RenumberingTool
                                         XYZ min = boundingBox.Min;
                                         XYZ max = boundingBox.Max;
                                         XYZ location = min + 0.5 * (max - min);
-                                        IndependentTag t = doc.Create.NewTag(doc.ActiveView, elemit, 0 != 0, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                        IndependentTag t = doc.Create.NewTag(doc.ActiveView, elemit, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                     }
-                                    incb = incb + Convert.ToInt32("1");
+                                    incb = incb + 1;
 
                                 }
 
@@ -215,17 +215,17 @@ namespace RenumberingTool
                                             XYZ min = boundingBox.Min;
                                             XYZ max = boundingBox.Max;
                                             XYZ location = min + 0.5 * (max - min);
-                                            IndependentTag t = doc.Create.NewTag(doc.ActiveView, elemit1.Item1, 0 != 0, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                            IndependentTag t = doc.Create.NewTag(doc.ActiveView, elemit1.Item1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                         }
                                     }
                                     TransactionStatus tra5 = tm.Commit();
-                                    incb = incb + Convert.ToInt32("1");
+                                    incb = incb + 1;
                                 }
                             }
 
                             try
                             {
-                                tg.IsFailureHandlingForcedModal = 0 != 0;
+                                tg.IsFailureHandlingForcedModal = false;
                                 String Incrtexg = Incr(startnostring, incb);
                                 Set(doc, SelectedDropBoxFilter, Incrtexg);
                                 pollist.Clear();
@@ -237,7 +237,7 @@ namespace RenumberingTool
                         }
                     }
                 }
-                ClearParam = Convert.ToInt32("0") > 0;     //set  a clear paamter to zero 
+                ClearParam = false;     //set  a clear paamter to zero 
             }
             catch (Exception ex)     //catch all exception
             { TaskDialog.Show("Error", ex.Message); }
@@ -262,7 +262,7 @@ namespace RenumberingTool
             }
 
             string arr = new string(text.Reverse().ToArray());
-            string textpart = new string(arr.TakeWhile(x => Convert.ToInt32(Char.IsDigit(x)) == 0).ToArray());
+            string textpart = new string(arr.TakeWhile(x => !Char.IsDigit(x)).ToArray());
             string numArr = new string(arr.Skip(textpart.Length).TakeWhile(Char.IsDigit).Reverse().ToArray());
             string aa = numArr;
             int len10 = numArr.Length;
@@ -273,11 +273,11 @@ namespace RenumberingTool
 
             if (get_result > 0)
             {
-                aa = numArr.Length == get_result.ToString().Length ? get_result.ToString() : new string('0', Math.Max(0, len10 - get_result.ToString().Length)) + (object)get_result;
+                aa = numArr.Length == get_result.ToString().Length ? get_result.ToString() : new string('0', Math.Max(0, len10 - get_result.ToString().Length)) + get_result;
             }
             else
             {
-                aa = numArr.Length == get_result.ToString().Length ? get_result.ToString() : new string('0', len1) + (object)Math.Abs(get_result);
+                aa = numArr.Length == get_result.ToString().Length ? get_result.ToString() : new string('0', len1) + Math.Abs(get_result);
             }
 
             str = arr.Substring(textpart.Length + numArr.Length);
