@@ -62,7 +62,7 @@ namespace Activation {
             string filePath = System.IO.Path.Combine(folderName, (fileName + extension));
             if (((File.Exists(filePath) == false) 
                         || (data.Length != new System.IO.FileInfo(filePath).Length))) {
-                System.IO.DirectoryInfo directory = System.IO.Directory.CreateDirectory(folderName);
+                System.IO.Directory.CreateDirectory(folderName);
                 System.IO.FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
                 fileStream.Write(data, 0, data.Length);
                 fileStream.Close();

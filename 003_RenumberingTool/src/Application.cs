@@ -32,12 +32,12 @@ namespace RenumberingTool
             try
             {
                 StartLicenseCheck();
-                RibbonPanel rp = CreateRibbonPanel();
+                CreateRibbonPanel();
                 return Result.Succeeded;
             }
             catch (Exception ex)
             {
-                DialogResult res = MessageBox.Show(ex.ToString());
+                MessageBox.Show(ex.ToString());
                 return Result.Failed;
             }
         }
@@ -54,7 +54,7 @@ namespace RenumberingTool
             }
             catch (Exception ex)
             {
-                DialogResult res = MessageBox.Show(ex.ToString());
+                MessageBox.Show(ex.ToString());
                 return Result.Failed;
             }
         }
@@ -89,7 +89,6 @@ namespace RenumberingTool
                 this._mainForm = new RenumberTool(doc, exEvent, exHandler, selectedElements);
                 if (RenumberingTool.Properties.Settings.Default.Top == 0 && RenumberingTool.Properties.Settings.Default.Left == 0)
                 {
-                    System.Drawing.Point cursorPosition = System.Windows.Forms.Control.MousePosition;
                     System.Windows.Point mousePosition = Mouse.GetPosition(InputElementHolder.Element);
                     this._mainForm.Left = mousePosition.X;
                     mousePosition = Mouse.GetPosition(InputElementHolder.Element);

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using Autodesk.Revit.DB;
 
 namespace RenumberingTool
@@ -18,8 +16,7 @@ namespace RenumberingTool
             FabricationConfiguration FabricationServices = FabricationConfiguration.GetFabricationConfiguration(doc);
             foreach (FabricationService service in FabricationServices.GetAllLoadedServices())
             {
-                ItemCollection itemcollection = ServiceList.Items;
-                itemcollection.Add(new ServiceFilter
+                ServiceList.Items.Add(new ServiceFilter
                 {
                     Name = service.Name,
                     ID = service.ServiceId.ToString(),
@@ -53,8 +50,7 @@ namespace RenumberingTool
             ServiceFilter.Clear();
             foreach (var o in ServiceList.Items)
             {
-                ServiceFilter currentfilter = (ServiceFilter)o;
-                ServiceFilter.Add(currentfilter);
+                ServiceFilter.Add((ServiceFilter)o);
             }
 
             DialogResult = true;

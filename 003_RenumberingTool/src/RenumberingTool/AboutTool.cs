@@ -1,6 +1,5 @@
 using Talnelia.Application.Utils;
 using System.Reflection;
-using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -29,7 +28,7 @@ namespace RenumberingTool
                 }
             }
             _cachedCmdData = cmdData;
-            DialogResult showResult = new AboutForm(Assembly.GetExecutingAssembly()).ShowDialog();
+            new AboutForm(Assembly.GetExecutingAssembly()).ShowDialog();
             return Result.Succeeded;
         }
     }

@@ -19,7 +19,7 @@ namespace RenumberingTool
 
             if (src.Count() == 2)
             {
-                var MBResult = System.Windows.MessageBox.Show(src.FirstOrDefault());
+                System.Windows.MessageBox.Show(src.FirstOrDefault());
             }
             return true;
         }
@@ -62,7 +62,7 @@ namespace RenumberingTool
                     incmes1 = 0;
                     using (Transaction tm = new Transaction(doc))   //Transaction are used to store the task of similar type  
                     {
-                        TransactionStatus code = tm.Start("Parameters Cleared");
+                        tm.Start("Parameters Cleared");
                         foreach (var elemit in selem)     //Here all the family part are selenting and clearing the parameters
                         {
                             if (Savetonumberchk == true)
@@ -78,14 +78,14 @@ namespace RenumberingTool
                             }
                             if (Savetomarkchk == true)
                             {
-                                var rr = elemit.LookupParameter("Mark").Set(String.Empty);
+                                elemit.LookupParameter("Mark").Set(String.Empty);
                                 incmes1 = incmes1 + 1;
                             }
                         }
-                        TransactionStatus st1 = tm.Commit();
+                        tm.Commit();
                         pollist.Clear();
                     }
-                    var Mes1 = System.Windows.MessageBox.Show(Convert.ToString(incmes1) + "objects have been cleared.");
+                    System.Windows.MessageBox.Show(Convert.ToString(incmes1) + "objects have been cleared.");
                 }
 
                 else
@@ -102,7 +102,7 @@ namespace RenumberingTool
                                 int incrementororder = 0;
                                 while (incrementororder < Pickorderint.Count)
                                 {
-                                    TransactionStatus cod = tm.Start("code");
+                                    tm.Start("code");
                                     doc.ActiveView.IsolateElementsTemporary(pickorderint.ToList());
                                     tm.Commit();
                                     uidoc.Selection.SetElementIds(new List<ElementId>());
@@ -135,25 +135,25 @@ namespace RenumberingTool
                                                 XYZ min = boundingBox.Min;
                                                 XYZ max = boundingBox.Max;
                                                 XYZ location = min + 0.5 * (max - min);
-                                                var xm = doc.Create.NewTag(doc.ActiveView, E1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                                doc.Create.NewTag(doc.ActiveView, E1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                             }
-                                            Boolean bn = pickorderint.Remove(E1.Id);
+                                            pickorderint.Remove(E1.Id);
                                         }
                                     }
-                                    TransactionStatus act = tm.Commit();
+                                    tm.Commit();
                                     incb = incb + 1;
                                     incrementororder = incrementororder + 1;
                                 }
                             }
 
 
-                            TransactionStatus tra = tm.Start("TM start");
+                            tm.Start("TM start");
                             doc.ActiveView.DisableTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
-                            TransactionStatus tra1 = tm.Commit();
+                            tm.Commit();
 
                             if (selem != null)        //if selection is not null
                             {
-                                TransactionStatus trans = tm.Start("TM started");
+                                tm.Start("TM started");
                                 foreach (var elemit in selem) //this loop increments the first number chosed
                                 {
                                     String Incrtex;      //incremented string
@@ -177,13 +177,13 @@ namespace RenumberingTool
                                         XYZ min = boundingBox.Min;
                                         XYZ max = boundingBox.Max;
                                         XYZ location = min + 0.5 * (max - min);
-                                        IndependentTag t = doc.Create.NewTag(doc.ActiveView, elemit, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                        doc.Create.NewTag(doc.ActiveView, elemit, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                     }
                                     incb = incb + 1;
 
                                 }
 
-                                TransactionStatus tra4 = tm.Commit();
+                                tm.Commit();
                             }
                             if (Samefilter != null)
                             {
@@ -193,7 +193,7 @@ namespace RenumberingTool
                                     String Incrtexs11;      //incremented string
                                     Incrtexs11 = Incr(startnostring, incb);
 
-                                    TransactionStatus tm9 = tm.Start("TM started");
+                                    tm.Start("TM started");
                                     foreach (var elemit1 in elemit)
                                     {
                                         if (Savetonumberchk == true)
@@ -215,10 +215,10 @@ namespace RenumberingTool
                                             XYZ min = boundingBox.Min;
                                             XYZ max = boundingBox.Max;
                                             XYZ location = min + 0.5 * (max - min);
-                                            IndependentTag t = doc.Create.NewTag(doc.ActiveView, elemit1.Item1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                            doc.Create.NewTag(doc.ActiveView, elemit1.Item1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                         }
                                     }
-                                    TransactionStatus tra5 = tm.Commit();
+                                    tm.Commit();
                                     incb = incb + 1;
                                 }
                             }
@@ -229,7 +229,7 @@ namespace RenumberingTool
                                 String Incrtexg = Incr(startnostring, incb);
                                 Set(doc, SelectedDropBoxFilter, Incrtexg);
                                 pollist.Clear();
-                                TransactionStatus cod1 = tg.Commit();
+                                tg.Commit();
                                 FinishedEventHander.RaiseEvent(this, new FinishedEventArg());
                             }
                             catch (Exception ex)
@@ -299,7 +299,7 @@ namespace RenumberingTool
                 idSchemaBuilder.SetReadAccessLevel(AccessLevel.Vendor);
                 idSchemaBuilder.SetWriteAccessLevel(AccessLevel.Vendor);
                 idSchemaBuilder.SetSchemaName("STARTNUMARRAY1");
-                FieldBuilder CarField1 = idSchemaBuilder.AddMapField("StartNumArrays", typeof(String), typeof(String)).SetDocumentation("this method set the string");
+                idSchemaBuilder.AddMapField("StartNumArrays", typeof(String), typeof(String)).SetDocumentation("this method set the string");
                 idSchemaBuilder.SetVendorId("VENDORID");
                 schema = idSchemaBuilder.Finish();
 
@@ -317,9 +317,9 @@ namespace RenumberingTool
 
                 using (Transaction tr = new Transaction(doc))
                 {
-                    TransactionStatus cod2 = tr.Start("DesignOption");
+                    tr.Start("DesignOption");
                     el12.SetEntity(ent12);
-                    TransactionStatus trr = tr.Commit();
+                    tr.Commit();
                 }
             }
 
