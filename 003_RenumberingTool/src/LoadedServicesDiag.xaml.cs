@@ -13,8 +13,8 @@ namespace RenumberingTool
         {
             InitializeComponent();
 
-            FabricationConfiguration FabricationServices = FabricationConfiguration.GetFabricationConfiguration(doc);
-            foreach (FabricationService service in FabricationServices.GetAllLoadedServices())
+            FabricationConfiguration configuration = FabricationConfiguration.GetFabricationConfiguration(doc);
+            foreach (FabricationService service in configuration.GetAllLoadedServices())
             {
                 ServiceList.Items.Add(new ServiceFilter
                 {

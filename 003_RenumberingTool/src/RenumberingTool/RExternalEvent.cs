@@ -13,13 +13,13 @@ namespace RenumberingTool
         private static Guid schemaGuid = new Guid("b7b267bf-ab7d-409c-88b9-51a46baed805");
         public static Boolean SameFilterCheck(IList<FabricationPart> parts, String filterName)
         {
-            var rr = parts.GroupBy(fPart => fPart.ServiceName.ToString());      //Group as per the service present in the family part
+            var services = parts.GroupBy(fPart => fPart.ServiceName.ToString());      //Group as per the service present in the family part
 
-            IEnumerable<String> src = rr.Select(groupRelementPart => groupRelementPart.Key);
+            IEnumerable<String> serviceNames = services.Select(service => service.Key);
 
-            if (src.Count() == 2)
+            if (serviceNames.Count() == 2)
             {
-                System.Windows.MessageBox.Show(src.FirstOrDefault());
+                System.Windows.MessageBox.Show(serviceNames.FirstOrDefault());
             }
             return true;
         }
@@ -57,9 +57,9 @@ namespace RenumberingTool
             {
                 if (ClearParam)      //Clear Parameters button is true
                 {
-                    int incmes1;
+                    int clearedCount;
 
-                    incmes1 = 0;
+                    clearedCount = 0;
                     using (Transaction tm = new Transaction(doc))   //Transaction are used to store the task of similar type  
                     {
                         tm.Start("Parameters Cleared");
@@ -68,24 +68,24 @@ namespace RenumberingTool
                             if (Savetonumberchk == true)
                             {
                                 elemit.LookupParameter("Start Number").Set(String.Empty);
-                                incmes1 = incmes1 + 1;
+                                clearedCount = clearedCount + 1;
                             }
 
                             if (Savetonoteschk == true)
                             {
                                 elemit.LookupParameter("Product Identifier").Set(String.Empty);
-                                incmes1 = incmes1 + 1;
+                                clearedCount = clearedCount + 1;
                             }
                             if (Savetomarkchk == true)
                             {
                                 elemit.LookupParameter("Mark").Set(String.Empty);
-                                incmes1 = incmes1 + 1;
+                                clearedCount = clearedCount + 1;
                             }
                         }
                         tm.Commit();
                         pollist.Clear();
                     }
-                    System.Windows.MessageBox.Show(Convert.ToString(incmes1) + "objects have been cleared.");
+                    System.Windows.MessageBox.Show(Convert.ToString(clearedCount) + "objects have been cleared.");
                 }
 
                 else
@@ -107,37 +107,37 @@ namespace RenumberingTool
                                     tm.Commit();
                                     uidoc.Selection.SetElementIds(new List<ElementId>());
 
-                                    ElementId fi = uidoc.Selection.PickObject(ObjectType.Element, new SelFilter.AllFilter()).ElementId;
-                                    Element h = doc.GetElement(fi);
-                                    FabricationPart E1 = doc.GetElement(fi) as FabricationPart;
-                                    tm.Start(h.Name);
+                                    ElementId pickedId = uidoc.Selection.PickObject(ObjectType.Element, new SelFilter.AllFilter()).ElementId;
+                                    Element picked = doc.GetElement(pickedId);
+                                    FabricationPart pickedPart = doc.GetElement(pickedId) as FabricationPart;
+                                    tm.Start(picked.Name);
 
-                                    if (h != null)
+                                    if (picked != null)
                                     {
                                         if (Pickorderint.Count > 0)        //if selection is more than 0 
                                         {
                                             String incrtexor = Incr(startnostring, incrementororder);
                                             if (Savetonumberchk == true)
                                             {
-                                                Parameter p = E1.LookupParameter("Start Number");
+                                                Parameter p = pickedPart.LookupParameter("Start Number");
                                                 p.Set(incrtexor);
                                             }
                                             if (Savetonoteschk == true)
                                             {
-                                                E1.LookupParameter("Product Identifier").Set(incrtexor);
+                                                pickedPart.LookupParameter("Product Identifier").Set(incrtexor);
                                             }
                                             if (Savetomarkchk == true)
-                                            { E1.LookupParameter("Mark").Set(incrtexor); }
+                                            { pickedPart.LookupParameter("Mark").Set(incrtexor); }
                                             // If Tag Item is true, tag the Parameter
                                             if (TagItemChk == true)
                                             {
-                                                BoundingBoxXYZ boundingBox = E1.get_BoundingBox(doc.ActiveView);
+                                                BoundingBoxXYZ boundingBox = pickedPart.get_BoundingBox(doc.ActiveView);
                                                 XYZ min = boundingBox.Min;
                                                 XYZ max = boundingBox.Max;
                                                 XYZ location = min + 0.5 * (max - min);
-                                                doc.Create.NewTag(doc.ActiveView, E1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                                doc.Create.NewTag(doc.ActiveView, pickedPart, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                             }
-                                            pickorderint.Remove(E1.Id);
+                                            pickorderint.Remove(pickedPart.Id);
                                         }
                                     }
                                     tm.Commit();
@@ -187,35 +187,35 @@ namespace RenumberingTool
                             }
                             if (Samefilter != null)
                             {
-                                var rr = Samefilter.GroupBy(fPart => fPart.Item2).AsParallel().AsOrdered();       //Group as per the service present in the family part
-                                foreach (var elemit in rr)
+                                var groups = Samefilter.GroupBy(fPart => fPart.Item2).AsParallel().AsOrdered();       //Group as per the service present in the family part
+                                foreach (var group in groups)
                                 {
-                                    String Incrtexs11;      //incremented string
-                                    Incrtexs11 = Incr(startnostring, incb);
+                                    String Incrtexs;      //incremented string
+                                    Incrtexs = Incr(startnostring, incb);
 
                                     tm.Start("TM started");
-                                    foreach (var elemit1 in elemit)
+                                    foreach (var elemit in group)
                                     {
                                         if (Savetonumberchk == true)
                                         {
-                                            elemit1.Item1.LookupParameter("Start Number").Set(Incrtexs11);
+                                            elemit.Item1.LookupParameter("Start Number").Set(Incrtexs);
                                         }
                                         if (Savetonoteschk == true)
                                         {
-                                            elemit1.Item1.LookupParameter("Product Identifier").Set(Incrtexs11);
+                                            elemit.Item1.LookupParameter("Product Identifier").Set(Incrtexs);
                                         }
                                         if (Savetomarkchk == true)
                                         {
-                                            elemit1.Item1.LookupParameter("Mark").Set(Incrtexs11);
+                                            elemit.Item1.LookupParameter("Mark").Set(Incrtexs);
                                         }
                                         // If Tag Item is true, tag the Parameter
                                         if (TagItemChk == true)
                                         {
-                                            BoundingBoxXYZ boundingBox = elemit1.Item1.get_BoundingBox(doc.ActiveView);
+                                            BoundingBoxXYZ boundingBox = elemit.Item1.get_BoundingBox(doc.ActiveView);
                                             XYZ min = boundingBox.Min;
                                             XYZ max = boundingBox.Max;
                                             XYZ location = min + 0.5 * (max - min);
-                                            doc.Create.NewTag(doc.ActiveView, elemit1.Item1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
+                                            doc.Create.NewTag(doc.ActiveView, elemit.Item1, false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, location);
                                         }
                                     }
                                     tm.Commit();
@@ -264,28 +264,28 @@ namespace RenumberingTool
             string arr = new string(text.Reverse().ToArray());
             string textpart = new string(arr.TakeWhile(x => !Char.IsDigit(x)).ToArray());
             string numArr = new string(arr.Skip(textpart.Length).TakeWhile(Char.IsDigit).Reverse().ToArray());
-            string aa = numArr;
-            int len10 = numArr.Length;
+            string numberText = numArr;
+            int numberLength = numArr.Length;
             int number = Convert.ToInt32(numArr);
-            int len1 = len10 - number.ToString().Length;
-            String str;
-            int get_result = Convert.ToInt32(numArr) + increment;
+            int zeroCount = numberLength - number.ToString().Length;
+            String rest;
+            int result = Convert.ToInt32(numArr) + increment;
 
-            if (get_result > 0)
+            if (result > 0)
             {
-                aa = numArr.Length == get_result.ToString().Length ? get_result.ToString() : new string('0', Math.Max(0, len10 - get_result.ToString().Length)) + get_result;
+                numberText = numArr.Length == result.ToString().Length ? result.ToString() : new string('0', Math.Max(0, numberLength - result.ToString().Length)) + result;
             }
             else
             {
-                aa = numArr.Length == get_result.ToString().Length ? get_result.ToString() : new string('0', len1) + Math.Abs(get_result);
+                numberText = numArr.Length == result.ToString().Length ? result.ToString() : new string('0', zeroCount) + Math.Abs(result);
             }
 
-            str = arr.Substring(textpart.Length + numArr.Length);
+            rest = arr.Substring(textpart.Length + numArr.Length);
 
             StringBuilder builder = new StringBuilder();
             builder.Append(textpart);
-            builder.Append(new string(aa.Reverse().ToArray()));
-            builder.Append(str);
+            builder.Append(new string(numberText.Reverse().ToArray()));
+            builder.Append(rest);
 
             return new string(builder.ToString().Reverse().ToArray());
         }
@@ -303,8 +303,8 @@ namespace RenumberingTool
                 idSchemaBuilder.SetVendorId("VENDORID");
                 schema = idSchemaBuilder.Finish();
 
-                Entity ent12 = new Entity(schema);
-                Field f12 = schema.GetField("StartNumArrays");
+                Entity entity = new Entity(schema);
+                Field field = schema.GetField("StartNumArrays");
                 IDictionary<String, String> SchemaDic = new Dictionary<String, String>();
 
                 foreach (var item in pollist)
@@ -312,13 +312,13 @@ namespace RenumberingTool
                     SchemaDic.Add(item.Name, item.Value);
                 }
 
-                ent12.Set(f12, SchemaDic);
-                Element el12 = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_ProjectInformation).FirstOrDefault();
+                entity.Set(field, SchemaDic);
+                Element projectInfo = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_ProjectInformation).FirstOrDefault();
 
                 using (Transaction tr = new Transaction(doc))
                 {
                     tr.Start("DesignOption");
-                    el12.SetEntity(ent12);
+                    projectInfo.SetEntity(entity);
                     tr.Commit();
                 }
             }
@@ -336,38 +336,38 @@ namespace RenumberingTool
 
                         if (f != null)
                         {
-                            entold.Get<IDictionary<String, String>>(f).TryGetValue(si.Name, out String eee);
+                            entold.Get<IDictionary<String, String>>(f).TryGetValue(si.Name, out String storedValue);
 
-                            si.Value = eee;
+                            si.Value = storedValue;
 
                         }
                     }
                 }
             }
             // replace the list  with the dictionary
-            Entity ent1 = new Entity(schema);
-            Field f1 = schema.GetField("StartNumArrays");
-            IDictionary<String, String> SchemaDic12 = new Dictionary<String, String>();
+            Entity newEntity = new Entity(schema);
+            Field mapField = schema.GetField("StartNumArrays");
+            IDictionary<String, String> newSchemaDic = new Dictionary<String, String>();
 
             foreach (var item in pollist)
             {
                 if (item.Name != val)
                 {
-                    SchemaDic12.Add(item.Name, item.Value);
+                    newSchemaDic.Add(item.Name, item.Value);
                 }
                 else
                 {
-                    SchemaDic12.Add(item.Name, valm);
+                    newSchemaDic.Add(item.Name, valm);
                 }
             }
 
-            ent1.Set(f1, SchemaDic12);
-            Element el22 = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_ProjectInformation).FirstOrDefault();
-            using (Transaction t1 = new Transaction(doc))
+            newEntity.Set(mapField, newSchemaDic);
+            Element infoElement = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_ProjectInformation).FirstOrDefault();
+            using (Transaction tr = new Transaction(doc))
             {
-                t1.Start("DesignOptionCode");
-                el22.SetEntity(ent1);
-                t1.Commit();
+                tr.Start("DesignOptionCode");
+                infoElement.SetEntity(newEntity);
+                tr.Commit();
             }
         }
 

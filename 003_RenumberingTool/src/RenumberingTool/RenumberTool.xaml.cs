@@ -46,14 +46,14 @@ namespace RenumberingTool
 
         public class XParameterGroup : IComparable<XParameterGroup>
         {
-            private Element xfel;
+            private Element element;
             private List<Tuple<string, Parameter, bool>> keyToCompare;
             private string id;
 
             public Element Element
             {
-                get { return xfel; }
-                set { xfel = value; }
+                get { return element; }
+                set { element = value; }
             }
 
             public List<Tuple<string, Parameter, bool>> KeytoCompare
@@ -270,9 +270,9 @@ namespace RenumberingTool
 
         private void EventFinished(object sender, EventArgs e)
         {
-            var a = e as FinishedEventArg;
+            var finished = e as FinishedEventArg;
 
-            if (a != null)
+            if (finished != null)
             {
                 parameterValueTextBox.Text = string.Empty;
                 countTextBlock.Text = _selectedFabPartIds.Count().ToString()
