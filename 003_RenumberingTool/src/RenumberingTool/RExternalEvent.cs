@@ -10,7 +10,7 @@ namespace RenumberingTool
 {
     public class RExternalEvent : IExternalEventHandler
     {
-        private static Guid schemaGuid = new Guid("b7b267bf-ab7d-409c-88b9-51a46baed805");
+        private static Guid schemaGuid = new Guid(PublicValues.ThisVersionFeatures.SchemaGuid);
         public static Boolean SameFilterCheck(IList<FabricationPart> parts, String filterName)
         {
             var services = parts.GroupBy(fPart => fPart.ServiceName.ToString());      //Group as per the service present in the family part
@@ -299,12 +299,12 @@ namespace RenumberingTool
                 idSchemaBuilder.SetReadAccessLevel(AccessLevel.Vendor);
                 idSchemaBuilder.SetWriteAccessLevel(AccessLevel.Vendor);
                 idSchemaBuilder.SetSchemaName("STARTNUMARRAY1");
-                idSchemaBuilder.AddMapField("StartNumArrays", typeof(String), typeof(String)).SetDocumentation("this method set the string");
+                idSchemaBuilder.AddMapField(PublicValues.ThisVersionFeatures.SchemaFieldName, typeof(String), typeof(String)).SetDocumentation("this method set the string");
                 idSchemaBuilder.SetVendorId("VENDORID");
                 schema = idSchemaBuilder.Finish();
 
                 Entity entity = new Entity(schema);
-                Field field = schema.GetField("StartNumArrays");
+                Field field = schema.GetField(PublicValues.ThisVersionFeatures.SchemaFieldName);
                 IDictionary<String, String> SchemaDic = new Dictionary<String, String>();
 
                 foreach (var item in pollist)
@@ -332,7 +332,7 @@ namespace RenumberingTool
                     if (si.Name != val)
                     {
                         Entity entold = el.GetEntity(schema);
-                        Field f = schema.GetField("StartNumArrays");
+                        Field f = schema.GetField(PublicValues.ThisVersionFeatures.SchemaFieldName);
 
                         if (f != null)
                         {
@@ -346,7 +346,7 @@ namespace RenumberingTool
             }
             // replace the list  with the dictionary
             Entity newEntity = new Entity(schema);
-            Field mapField = schema.GetField("StartNumArrays");
+            Field mapField = schema.GetField(PublicValues.ThisVersionFeatures.SchemaFieldName);
             IDictionary<String, String> newSchemaDic = new Dictionary<String, String>();
 
             foreach (var item in pollist)
