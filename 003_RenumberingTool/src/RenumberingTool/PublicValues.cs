@@ -50,28 +50,28 @@ namespace RenumberingTool
             public const string APOtherName = "FABRICATION_PART_OTHER";
 
             // the Ignore Fields, by their BuiltInParameter names
-            public const string iOne = "Area ID";
+            public const string APAreaIDTitle = "Area ID";
             public const string APAreaIDsName = "FABRICATION_PART_AREA_ID";
-            public const string iTwo = "Area";
+            public const string APAreaTitle = "Area";
             public const string APAreaParameterID = "FABRICATION_PART_AREA";
-            public const string iThree = "Sheet";
+            public const string APSheetTitle = "Sheet";
             public const string APSheetParameterID = "FABRICATION_PART_SHEET";
-            public const string iFour = "Service";
-            public const string iFourID = "FABRICATION_SERVICE_NAME";
-            public const string iFive = "Status";
-            public const string iFiveID = "FABRICATION_PART_STATUS";
-            public const string iSix = "PO Number";
+            public const string APServiceTitle = "Service";
+            public const string APServiceParameterID = "FABRICATION_SERVICE_NAME";
+            public const string APStatusTitle = "Status";
+            public const string APStatusParameterID = "FABRICATION_PART_STATUS";
+            public const string POTitle = "PO Number";
             public const string POParameterID = "FABRICATION_PART_PO_NUMBER";
-            public const string iSeven = "Comments";
-            public const string iSevenID = "ALL_MODEL_INSTANCE_COMMENTS";
-            public const string iEight = "Notes";
-            public const string iEightID = "FABRICATION_PART_NOTES";
-            public const string iNine = "Spool";
-            public const string iNineID = "FABRICATION_PART_SPOOL";
-            public const string iTen = "Text";
+            public const string APCommentsTitle = "Comments";
+            public const string APCommentsParameterID = "ALL_MODEL_INSTANCE_COMMENTS";
+            public const string APNotesTitle = "Notes";
+            public const string APNotesParameterID = "FABRICATION_PART_NOTES";
+            public const string APSpoolTitle = "Spool";
+            public const string APSpoolParameterID = "FABRICATION_PART_SPOOL";
+            public const string APTextboxTitle = "Text";
             public const string APTextboxParameterID = "FABRICATION_PART_TEXT";
-            public const string iEleven = "Insulation";
-            public const string iElevenID = "FABRICATION_PART_INSULATION";
+            public const string APInsulationTitle = "Insulation";
+            public const string APInsulationParameterID = "FABRICATION_PART_INSULATION";
         }
     }
 }

@@ -289,17 +289,17 @@ namespace RenumberingTool
 
              #region IngonreListSetup
             _columns.Clear();
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iOne, ID = PublicValues.ThisVersionFeatures.APAreaIDsName, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iTwo, ID = PublicValues.ThisVersionFeatures.APAreaParameterID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iThree, ID = PublicValues.ThisVersionFeatures.APSheetParameterID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iFour, ID = PublicValues.ThisVersionFeatures.iFourID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iFive, ID = PublicValues.ThisVersionFeatures.iFiveID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iSix, ID = PublicValues.ThisVersionFeatures.POParameterID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iSeven, ID = PublicValues.ThisVersionFeatures.iSevenID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iEight, ID = PublicValues.ThisVersionFeatures.iEightID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iNine, ID = PublicValues.ThisVersionFeatures.iNineID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iTen, ID = PublicValues.ThisVersionFeatures.APTextboxParameterID, IsChecked = false });
-            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iEleven, ID = PublicValues.ThisVersionFeatures.iElevenID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APAreaIDTitle, ID = PublicValues.ThisVersionFeatures.APAreaIDsName, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APAreaTitle, ID = PublicValues.ThisVersionFeatures.APAreaParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APSheetTitle, ID = PublicValues.ThisVersionFeatures.APSheetParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APServiceTitle, ID = PublicValues.ThisVersionFeatures.APServiceParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APStatusTitle, ID = PublicValues.ThisVersionFeatures.APStatusParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.POTitle, ID = PublicValues.ThisVersionFeatures.POParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APCommentsTitle, ID = PublicValues.ThisVersionFeatures.APCommentsParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APNotesTitle, ID = PublicValues.ThisVersionFeatures.APNotesParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APSpoolTitle, ID = PublicValues.ThisVersionFeatures.APSpoolParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APTextboxTitle, ID = PublicValues.ThisVersionFeatures.APTextboxParameterID, IsChecked = false });
+            _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APInsulationTitle, ID = PublicValues.ThisVersionFeatures.APInsulationParameterID, IsChecked = false });
             #endregion
 
             var iWindow = new RenumberFilterWindow(_columns)
@@ -324,12 +324,12 @@ namespace RenumberingTool
                     }
                 }
 
-                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iOne, ID = PublicValues.ThisVersionFeatures.APAreaIDsName, IsChecked = false });
-                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iTwo, ID = PublicValues.ThisVersionFeatures.APAreaParameterID, IsChecked = false });
-                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iThree, ID = PublicValues.ThisVersionFeatures.APSheetParameterID, IsChecked = false });
-                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iFour, ID = PublicValues.ThisVersionFeatures.iFourID, IsChecked = false });
-                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iSix, ID = PublicValues.ThisVersionFeatures.POParameterID, IsChecked = false });
-                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.iNine, ID = PublicValues.ThisVersionFeatures.iNineID, IsChecked = false });
+                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APAreaIDTitle, ID = PublicValues.ThisVersionFeatures.APAreaIDsName, IsChecked = false });
+                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APAreaTitle, ID = PublicValues.ThisVersionFeatures.APAreaParameterID, IsChecked = false });
+                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APSheetTitle, ID = PublicValues.ThisVersionFeatures.APSheetParameterID, IsChecked = false });
+                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APServiceTitle, ID = PublicValues.ThisVersionFeatures.APServiceParameterID, IsChecked = false });
+                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.POTitle, ID = PublicValues.ThisVersionFeatures.POParameterID, IsChecked = false });
+                _columns.Add(new ParameterFilter { Name = PublicValues.ThisVersionFeatures.APSpoolTitle, ID = PublicValues.ThisVersionFeatures.APSpoolParameterID, IsChecked = false });
             }
 
             return _columns;
@@ -421,7 +421,7 @@ namespace RenumberingTool
                                     {
                                         var parameterOfSelE = selEle.get_Parameter(bip);
 
-                                        if (oPa.ID == PublicValues.ThisVersionFeatures.iElevenID) {
+                                        if (oPa.ID == PublicValues.ThisVersionFeatures.APInsulationParameterID) {
                                             if (selEle.Category.Name == "Insulation")
                                             {
                                                 if (selEle.HasInsulation) {
