@@ -174,16 +174,12 @@ namespace AssemblyLoading
 			}
 			if (refList.Count > 0 && refList != null)
 			{
-				using (IEnumerator<Reference> enumerator = refList.GetEnumerator())
+				foreach (Reference current in refList)
 				{
-					while (enumerator.MoveNext())
+					FabricationPart fabricationPart = doc.GetElement(current.ElementId) as FabricationPart;
+					if (fabricationPart != null)
 					{
-						Reference current = enumerator.Current;
-						FabricationPart fabricationPart = doc.GetElement(current.ElementId) as FabricationPart;
-						if (fabricationPart != null)
-						{
-							fabricationPartLST.Add(fabricationPart);
-						}
+						fabricationPartLST.Add(fabricationPart);
 					}
 				}
 			}
@@ -201,36 +197,32 @@ namespace AssemblyLoading
 			IList<FabricationPart> source = new List<FabricationPart>();
 			if (elementsLST != null)
 			{
-				using (IEnumerator<Element> enumerator = elementsLST.GetEnumerator())
+				foreach (FabricationPart part in elementsLST)
 				{
-					while (enumerator.MoveNext())
+					if (isDeflection && isTap && isValve && !isVariable)
 					{
-						FabricationPart part = (FabricationPart)enumerator.Current;
-						if (isDeflection && isTap && isValve && !isVariable)
+						source.Add(part);
+					}
+					else
+					{
+						if (isDeflection)
+						{
+							if (FabricationPartPicker.IsElementDeflection(part))
+							{
+								source.Add(part);
+							}
+						}
+						if (isTap && !FabricationPartPicker.IsElementDeflection(part))
 						{
 							source.Add(part);
 						}
-						else
+						if (isValve && FabricationPartPicker.IsElementValveByClass(part))
 						{
-							if (isDeflection)
-							{
-								if (FabricationPartPicker.IsElementDeflection(part))
-								{
-									source.Add(part);
-								}
-							}
-							if (isTap && !FabricationPartPicker.IsElementDeflection(part))
-							{
-								source.Add(part);
-							}
-							if (isValve && FabricationPartPicker.IsElementValveByClass(part))
-							{
-								source.Add(part);
-							}
-							if (isVariable && FabricationPartPicker.IsElementVariable(part))
-							{
-								source.Add(part);
-							}
+							source.Add(part);
+						}
+						if (isVariable && FabricationPartPicker.IsElementVariable(part))
+						{
+							source.Add(part);
 						}
 					}
 				}
@@ -249,13 +241,9 @@ namespace AssemblyLoading
 			ICollection<Element> elementsLST = new FilteredElementCollector(doc, doc.ActiveView.Id).OfClass(typeof(FabricationPart)).WherePasses(f).ToElements();
 			if (elementsLST != null)
 			{
-				using (IEnumerator<Element> enumerator = elementsLST.GetEnumerator())
+				foreach (FabricationPart fabricationPart in elementsLST)
 				{
-					while (enumerator.MoveNext())
-					{
-						FabricationPart fabricationPart = (FabricationPart)enumerator.Current;
-						fabricationPartLST.Add(fabricationPart);
-					}
+					fabricationPartLST.Add(fabricationPart);
 				}
 			}
 			return fabricationPartLST;
