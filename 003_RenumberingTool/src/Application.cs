@@ -63,11 +63,11 @@ namespace RenumberingTool
             RibbonPanel ribbonPanel = _cachedUiCtrApp.CreateRibbonPanel("Isolation Tool");
             ribbonPanel.Name = "Renumbering Tool";
             ribbonPanel.Title = "Renumbering Tool";
-            PushButtonData renumberToolData = new PushButtonData("Renumbering Tool", "Renumbering Tool", Assembly.GetExecutingAssembly().Location, "RenumberingTool.RenumberCMD");
-            PushButton renumberTool = ribbonPanel.AddItem(renumberToolData) as PushButton;
-            renumberTool.ToolTip = "By Using the Tool the User May Renumber The Selected Family Element in The Active View";
-            renumberTool.LargeImage = this.GetImgResource("pack://application:,,,/RenumberingTool;component/Resources/RenumberingTool_32x32.png");
-            renumberTool.Image = this.GetImgResource("pack://application:,,,/RenumberingTool;component/Resources/RenumberingTool_32x32.png");
+            PushButtonData renumberingToolData = new PushButtonData("Renumbering Tool", "Renumbering Tool", Assembly.GetExecutingAssembly().Location, "RenumberingTool.RenumberCMD");
+            PushButton renumberingTool = ribbonPanel.AddItem(renumberingToolData) as PushButton;
+            renumberingTool.ToolTip = "By Using the Tool the User May Renumber The Selected Family Element in The Active View";
+            renumberingTool.LargeImage = this.GetImgResource("pack://application:,,,/RenumberingTool;component/Resources/RenumberingTool_32x32.png");
+            renumberingTool.Image = this.GetImgResource("pack://application:,,,/RenumberingTool;component/Resources/RenumberingTool_32x32.png");
             ribbonPanel.AddSeparator();
             PushButtonData aboutToolData = new PushButtonData("About", "About", Assembly.GetExecutingAssembly().Location, "RenumberingTool.AboutTool");
             PushButton aboutTool = ribbonPanel.AddItem(aboutToolData) as PushButton;
